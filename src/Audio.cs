@@ -29,78 +29,74 @@ namespace AlmeVia
 		public TELDEVO_LAST_ERROR m_error;
 		#endregion
 		#region DllImports
-		/// <summary>
-		/// None of these imports set SetLastError=true, so Marshal.GetLastWin32Error may return a
-		/// value left over from an earlier call rather than one set by this function.
-		/// </summary>
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOAudioGetGain(int *val);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioSetGain(int val);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOAudioGetBoost(int *val);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioSetBoost(int val);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOAudioGetVolume(int *val);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioSetVolume(int val);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOAudioGetMasterVolume(int *val);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioSetMasterVolume(int val);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOAudioGetRecordIn(int *val);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioSetRecordIn(int val);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOAudioGetSidetone(int *val);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioSetSidetone(int val);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioLoadGain();
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioLoadVolume();
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioSaveGain();
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioSaveVolume();
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioSaveRecordIn();
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioLoadRecordIn();
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioSaveSidetone();
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioLoadSidetone();
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioLoadBoost();
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioLoadMasterVolume();
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioSaveBoost();
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioSaveMasterVolume();
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOAudioGetHeadSet(int *val);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioSetHeadSet(int val);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioLoadHeadSet();
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioSaveHeadSet();
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOAudioGetHeadSetInt(int *val);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioSetHeadSetInt(int val);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioLoadHeadSetInt();
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOAudioSaveHeadSetInt();
 		#endregion
 		#region Methods
 		/// <summary>
-		/// Returns the gain, or -1 when m_error is not SUCCESS. The native return code is ignored,
+		/// Returns the gain, or -1 when m_error is not ERROR_NONE. The native return code is ignored,
 		/// and only the last-error value decides success.
 		/// </summary>
 		public unsafe int GetGain()
@@ -117,7 +113,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -139,7 +135,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -150,7 +146,7 @@ namespace AlmeVia
 		}
 		/// <summary>
 		/// Same contract as GetGain: the boost value, or -1 when the last-error value is not
-		/// SUCCESS.
+		/// ERROR_NONE.
 		/// </summary>
 		public unsafe int GetBoost()
 		{
@@ -164,7 +160,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -182,7 +178,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -206,7 +202,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -224,7 +220,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -248,7 +244,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -266,7 +262,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -291,7 +287,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -313,7 +309,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -337,7 +333,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -355,7 +351,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -377,7 +373,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -395,7 +391,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -413,7 +409,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -431,7 +427,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -449,7 +445,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -467,7 +463,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -485,7 +481,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -503,7 +499,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -521,7 +517,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -539,7 +535,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -557,7 +553,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -575,7 +571,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -599,7 +595,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -620,7 +616,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -638,7 +634,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -656,7 +652,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -680,7 +676,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -701,7 +697,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -719,7 +715,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -737,7 +733,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 			
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;

@@ -9,25 +9,25 @@ namespace AlmeVia
 		/// </summary>
 		public class BlueTooth
 		{
-			[DllImport("TELDEVOApi.dll")]
+			[DllImport("TELDEVOApi.dll", SetLastError=true)]
 			static extern int TELDEVOBthEnable();
 
-			[DllImport("TELDEVOApi.dll")]
+			[DllImport("TELDEVOApi.dll", SetLastError=true)]
 			static extern int TELDEVOBthDisable();
 
-			[DllImport("TELDEVOApi.dll")]
+			[DllImport("TELDEVOApi.dll", SetLastError=true)]
 			static extern int TELDEVOBthIsEnabled();
 
-			[DllImport("TELDEVOApi.dll")]
+			[DllImport("TELDEVOApi.dll", SetLastError=true)]
 			static extern int TELDEVOBthReset();
 
-			[DllImport("TELDEVOApi.dll")]
+			[DllImport("TELDEVOApi.dll", SetLastError=true)]
 			static extern int TELDEVOBthPower(bool onoff);
 
-			[DllImport("TELDEVOApi.dll")]
+			[DllImport("TELDEVOApi.dll", SetLastError=true)]
 			static extern int TELDEVOBthLED(int state, int mson, int msoff);
 
-			[DllImport("TELDEVOApi.dll")]
+			[DllImport("TELDEVOApi.dll", SetLastError=true)]
 			static extern unsafe int TELDEVOBthGetMac(byte * MAC);
 
 			/// <summary>

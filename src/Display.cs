@@ -27,7 +27,7 @@ namespace AlmeVia
         /// </summary>
         public const int DISPLAY_INVALID = -1;
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         private static extern int TELDEVOHasColorLCD();
 
         public int HasColorLCD()
@@ -53,7 +53,7 @@ namespace AlmeVia
     /// </summary>
     public const int SW_HIDE = 0;
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         private static extern int TELDEVOShowTaskbar(int flag);
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace AlmeVia
 
     // touch screen functions
     // This function sets the mode for the touch and the duration that the touch would be active.
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         private static extern int TELDEVOSetTouch(int mode, int perm);
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace AlmeVia
                                 return iretval;
                 }
     
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         private static extern int TELDEVOGetContrast(ref Int32 n);
 
         public Int32 GetContrast()
@@ -105,7 +105,7 @@ namespace AlmeVia
                                 return iretval;
                 }
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
                 private static extern int TELDEVOSetContrast(int n);
         
                 public int SetContrast(int val)
@@ -122,7 +122,7 @@ namespace AlmeVia
 
     
         //This refers to the Backlight Brightness
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         private static extern int TELDEVOGetBrightness(ref Int32 n);
         
                 /// <summary>
@@ -140,7 +140,7 @@ namespace AlmeVia
                                 return iretval;
                 }
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
                 private static extern int TELDEVOSetBrightness(int n);
         
                 /// <summary>
@@ -158,7 +158,7 @@ namespace AlmeVia
                 }
 
         //Sets the Backlight On and Off
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         private static extern int TELDEVOGetBacklightOn(ref Int32 n);
         
                 /// <summary>
@@ -175,7 +175,7 @@ namespace AlmeVia
                         else
                                 return iretval;
                 }
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
                 private static extern int TELDEVOSetBacklightOn(int n);
         
                 /// <summary>
@@ -191,7 +191,7 @@ namespace AlmeVia
                                 return 0;
                 }
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         private static extern int TELDEVOIsBacklightOn();
         
                 /// <summary>
@@ -209,7 +209,7 @@ namespace AlmeVia
 
 
         //To set the Display ON and OFF
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         private static extern int TELDEVOGetDisplayOn(ref Int32 n);
         
                 /// <summary>
@@ -227,7 +227,7 @@ namespace AlmeVia
                                 return iretval;
                 }
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
                 private static extern int TELDEVOSetDisplayOn(int n);
         
                 /// <summary>
@@ -243,7 +243,7 @@ namespace AlmeVia
                                 return 0;
                 }
         
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         private static extern int TELDEVOIsDisplayOn();
         
                 /// <summary>
@@ -261,7 +261,7 @@ namespace AlmeVia
                 }
 
         //Sets the Vibrations ON and OFF
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         private static extern int TELDEVOSetVibration(int n);
         
                 //Returns 1 if the SetVibration was successful
@@ -280,7 +280,7 @@ namespace AlmeVia
 
         // HX3xxx specifc features
 	//This sets the Mode ON and OFF
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         private static extern int TELDEVOSetHX3AlphaMode(int n);
 
         /// <summary>
@@ -297,7 +297,7 @@ namespace AlmeVia
         }
 
         //This Sets the LED ON and OFF
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         private static extern int TELDEVOSetHX3AlphaLED(int n);
         
         /// <summary>

@@ -14,21 +14,21 @@ namespace AlmeVia
 		#endregion
 		#region DllImports
 		// Keyboard imports
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOKeyboardGetLayout(int* n);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOKeyboardSetLayout(int n);
 		// PCMCIA imports
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOPcmciaHasCard(int slot, int *status);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOPcmciaDisableSlot(int n);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOPcmciaEnableSlot(int n);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOPcmciaWriteProtect(int slot, int val);
 		#endregion
 		#region Methods
@@ -46,7 +46,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -66,7 +66,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -90,7 +90,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -111,7 +111,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -128,7 +128,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;
@@ -149,7 +149,7 @@ namespace AlmeVia
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
 
 			// Deal with errors
-			if(m_error != TELDEVO_LAST_ERROR.SUCCESS)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				// Return error
 				return -1;

@@ -8,109 +8,109 @@ namespace AlmeVia
     /// </summary>
     public class PowerMgt
     {
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOPowerMgrEnable();
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOPowerMgrToNormal();
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOPowerMgrAlwaysOn();
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOPowerMgrDisplayNormal();
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOPowerMgrDisplayOn();
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOPowerMgrBacklightNormal();
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOPowerMgrBacklightOn();
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOPowerMgrLoopTime();
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOPowerMgrPrimaryEvents(int val);
 
         /// <summary>
         /// Getters take pointers to caller-owned ints that the native code fills in.
         /// </summary>
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern unsafe int TELDEVOPowerMgrGetPrimaryEvents(int* n);
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOPowerMgrBacklightTimeout(int valbatt, int valac);
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern unsafe int TELDEVOPowerMgrGetBacklightTimeout(int* valbatt, int* valac);
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOPowerMgrBacklightPrimaryEvents(int val);
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern unsafe int TELDEVOPowerMgrGetBacklightPrimaryEvents(int* n);
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOPowerMgrDisplayTimeout(int valbatt, int valac);
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern unsafe int TELDEVOPowerMgrGetDisplayTimeout(int* valbatt, int* valac);
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOPowerMgrDisplayPrimaryEvents(int val);
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern unsafe int TELDEVOPowerMgrGetDisplayPrimaryEvents(int* n);
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOPowerMgrSuspendTimeout(int valbatt, int valac);
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern unsafe int TELDEVOPowerMgrGetSuspendTimeout(int* valbatt, int* valac);
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOPowerMgrSuspendPrimaryEvents(int val);
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern unsafe int TELDEVOPowerMgrGetSuspendPrimaryEvents(int* n);
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOForcePowerKeyPrimaryEvent();
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOForceKeyPrimaryEvent();
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOForceTouchPrimaryEvent();
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOForcePCMCIAPrimaryEvent();
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOForceCOM1PrimaryEvent(int onoff);
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOForceCOM2PrimaryEvent(int onoff);
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOForceCOM3PrimaryEvent(int onoff);
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOForceUSBPrimaryEvent(int onoff);
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOForceScanPrimaryEvent(int onoff);
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOForceDockedPrimaryEvent(int onoff);
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOForceUserPrimaryEvent();
 
-        [DllImport("TELDEVOApi.dll")]
+        [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOForceSystemPrimaryEvent();
 
         /// <summary>

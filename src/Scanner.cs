@@ -47,133 +47,133 @@ namespace AlmeVia
 
 		public const int SCANPORT_BLUETOOTH = 6;
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOHasIntScanner();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOHasIntRFID();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerDisable();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerEnable();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerInputDisable();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerInputEnable();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerReset();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerForcePower(int port, int val);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerForceScan();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerStart();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerStop();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerGetStatus();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern unsafe int TELDEVOScannerGetData(byte* but, int* BufferLen);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern unsafe int TELDEVOScannerPutData(byte* but, int* buflen);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerPowerOn();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerPowerOff();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerKeysOff();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerKeysOn();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerKeyStatus();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerAttachPort(int port, int val);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerSetKey(int port, int val);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerSetSerial(int port, int baud, int data, int parity, int stop);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerSetPower(int port, int val);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerStripLead(bool bEnable, int Cnt);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerStripTrail(bool bEnable, int Cnt);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerCtrlCodeOff();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerCtrlCodeOn();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern unsafe int TELDEVOScannerPrefix(bool bEnable, int Mode, byte* Prefix, int Cnt, byte* PrefixText);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern unsafe int TELDEVOScannerSuffix(bool bEnable, int Mode, byte* Suffix, int Cnt, byte* SuffixText);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerOption(int nOption, int nCode, int nCodeEx, bool bEnable);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern unsafe int TELDEVOScannerHasOption(int nOption, int* nCode, int* nCodeEx);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerIsOptionEnabled(int nOption, int nCode, int nCodeEx);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern unsafe int TELDEVOScannerGetParam(int parm, int* value, int flags);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerSetParam(int parm, int value, int flags);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerSymStripLead(string symb, bool bEnable, int count);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerSymStripTrail(string symb, bool bEnable, int count);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern unsafe int TELDEVOScannerSymPrefix(string symb, bool bEnable, byte* prefix);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern unsafe int TELDEVOScannerSymSuffix(string symb, bool bEnable, byte* suffix);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerSymEnable(string symb, bool bEnable);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern unsafe int TELDEVOScannerSymIsEnabled(string symb, bool* bEnable);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern unsafe int TELDEVOScannerSymGetConfig(char* dat);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern unsafe int TELDEVOScannerSymSetConfig(char* dat);
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerSymRemove(string symb);
 
 		public event Scanner.ScannerEventHandler BarcodeScan

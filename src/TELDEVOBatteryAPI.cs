@@ -15,7 +15,7 @@ namespace AlmeVia
 		/// </summary>
 		public TELDEVO_LAST_ERROR m_error; //holds the last error from various library calls on this class
 
-		[DllImport("TELDEVOApi.dll")]  
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]  
 		private static extern int TELDEVOBatteryChargeBackup();
 		
 		public int BatteryChargeBackup()
@@ -27,7 +27,7 @@ namespace AlmeVia
 		}
 
 
-		[DllImport("TELDEVOApi.dll")]  
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]  
 		private static extern int TELDEVOBatteryDischargeBackup();
 
 		public int BatteryDischargeBackup()
@@ -38,7 +38,7 @@ namespace AlmeVia
 		}
 
 
-		[DllImport("TELDEVOApi.dll")]  
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]  
 		private static extern int TELDEVOBatteryIsCharging();
 
 		public int BatteryIsCharging()
@@ -48,7 +48,7 @@ namespace AlmeVia
 			return iretval;
 		}
 
-		[DllImport("TELDEVOApi.dll")]  
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]  
 		private static extern int TELDEVOBatteryIsDischarging();
 
 		public int BatteryIsDischarging()
@@ -58,7 +58,7 @@ namespace AlmeVia
 			return iretval;
 		}
 
-		[DllImport("TELDEVOApi.dll")]  
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]  
 		private static extern int TELDEVOBatteryIsACPower(ref Int32 status);
 		
 		/// <summary>
@@ -75,7 +75,7 @@ namespace AlmeVia
 		}
 
 
-		[DllImport("TELDEVOApi.dll")]  
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]  
 		private static extern int TELDEVOBatteryReadVoltage( ref Int32 vmain, ref Int32 vback);
 
 		/// <summary>
@@ -98,7 +98,7 @@ namespace AlmeVia
 			return vback;
 		}
 
-		[DllImport("TELDEVOApi.dll")]  
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]  
 		private static extern int TELDEVOBatteryReadPercent(ref Int32 vmain, ref Int32 vback);
 
 		/// <summary>
@@ -120,7 +120,7 @@ namespace AlmeVia
 		}
 		
 
-		[DllImport("TELDEVOApi.dll")]  
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]  
 		private static extern int TELDEVOBatteryReadmaHr(ref Int32 pmain);
 
 		public int ReadmaHr()
@@ -133,7 +133,7 @@ namespace AlmeVia
 			return vmain;
 		}
 
-		[DllImport("TELDEVOApi.dll")]  
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]  
 		private static extern int TELDEVOBatteryLife(ref Int32 vlife);
 
 		public int BatteryLife()
@@ -144,7 +144,7 @@ namespace AlmeVia
 			return vmain;
 		}
 
-		[DllImport("TELDEVOApi.dll")]  
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]  
 		private static extern int TELDEVOBatteryAlarm(int state);
 
 		/// <summary>

@@ -4,22 +4,22 @@ namespace AlmeVia
 {
 	public class TELDEVOSystem
 	{
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOBoot();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOBootClear();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOTurboOn();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOTurboOff();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOIsTurboOn();
 
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOHasInternalDrive();
 
 		public TELDEVO_LAST_ERROR m_error;

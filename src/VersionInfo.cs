@@ -19,30 +19,30 @@ namespace AlmeVia
 		// Version Info
 		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOVersionOS(byte* str);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOVersionOAL(byte* str);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOVersionBoot(byte* str);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOVersionFPGA(byte* str);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOVersionAPI(byte* str);
 
 		// Info Information
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOInfoCopyright(char* str, int len);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOInfoGetCPUInfo(byte* str);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOInfoGetCodecInfo(byte* str);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOInfoROMID(byte* str);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOInfoRAMID(byte* str);
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern unsafe int TELDEVOInfoGetUUID(byte* str);
 		// Version Info
-		[DllImport("TELDEVOApi.dll")]
+		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		static extern int TELDEVOKbdTypeGet();
 		#endregion
 		#region Methods
