@@ -30,7 +30,7 @@ namespace AlmeVia
         static extern int TELDEVOPowerMgrBacklightOn();
 
         [DllImport("TELDEVOApi.dll", SetLastError=true)]
-        static extern int TELDEVOPowerMgrLoopTime();
+        static extern int TELDEVOPowerMgrLoopTime(int val);
 
         [DllImport("TELDEVOApi.dll", SetLastError=true)]
         static extern int TELDEVOPowerMgrPrimaryEvents(int val);
@@ -201,12 +201,9 @@ namespace AlmeVia
             return 0;
         }
 
-        /// <summary>
-        /// The native call takes no argument, so val never reaches the library.
-        /// </summary>
         public int LoopTime(int val)
         {
-            TELDEVOPowerMgrLoopTime();
+            TELDEVOPowerMgrLoopTime(val);
 
             m_error = (TELDEVO_LAST_ERROR)Marshal.GetLastWin32Error();
             if (m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
