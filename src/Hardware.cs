@@ -82,9 +82,7 @@ namespace AlmeVia
 			int status;
 			int *pStatus = &status;
 
-			// The status written through pStatus is never read, and only the native return code is
-			// passed back.
-			int ret = TELDEVOPcmciaHasCard((int)slot,pStatus);
+			TELDEVOPcmciaHasCard((int)slot,pStatus);
 
 			// Check for errors on the win32 stack
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
@@ -96,8 +94,8 @@ namespace AlmeVia
 				return -1;
 			}
 
-			// Return success
-			return ret;
+			// Return the card status
+			return status;
 		}
 		/// <summary>
 		/// The slot enum is cast to int, so its numeric values must match what the native library

@@ -616,8 +616,8 @@ namespace AlmeVia
 		public unsafe int ScannerGetParam(int parm, int flags)
 		{
 			int value;
-			int result = TELDEVOScannerGetParam(parm, &value, flags);
-			return this.CheckResult(result);
+			TELDEVOScannerGetParam(parm, &value, flags);
+			return this.CheckResult(value);
 		}
 
 		public int ScannerSetParam(int parm, int value, int flags)

@@ -201,7 +201,7 @@ int TELDEVOPcmciaHasCard(int slot, int *status)
 {
 	CHECK(slot >= 0 && slot < SLOTS);
 	*status = dev.card[slot] && dev.slot_enabled[slot];
-	OK(*status);
+	OK(1);
 }
 
 int TELDEVOPcmciaEnableSlot(int slot)
@@ -453,7 +453,7 @@ int TELDEVOScannerGetParam(int parm, int *value, int flags)
 {
 	CHECK(parm >= 0 && parm < 256);
 	*value = dev.param[parm];
-	OK(*value);
+	OK(1);
 }
 
 int TELDEVOScannerSetParam(int parm, int value, int flags)
