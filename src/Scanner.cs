@@ -383,9 +383,14 @@ namespace AlmeVia
 				return false;
 			}
 			// The Software\TELDEVO\Scanner key must already exist, because OpenSubKey does not create
-			// it.
+			// it; without it no change is made.
 			RegistryKey key = Registry.LocalMachine.OpenSubKey("Software\\TELDEVO\\Scanner", true);
+			if (key == null)
+			{
+				return false;
+			}
 			key.SetValue("IdType", (int)SetID);
+			key.Close();
 			// The new IdType is written to the registry first, and the reset afterwards makes the
 			// scanner pick it up.
 			this.ScannerReset();
@@ -393,7 +398,7 @@ namespace AlmeVia
 		}
 
 		/// <summary>
-		/// A missing value, a non-int value, or one outside 0-4 all give ID_NONE. The range 0-4
+		/// A missing key or value, a non-int value, or one outside 0-4 all give ID_NONE. The range 0-4
 		/// matches the five CODE_ID members.
 		/// </summary>
 		public Scanner.CODE_ID GetCodeID()
@@ -401,7 +406,8 @@ namespace AlmeVia
 			int idType = -1;
 			Scanner.CODE_ID result = Scanner.CODE_ID.ID_NONE;
 			RegistryKey key = Registry.LocalMachine.OpenSubKey("Software\\TELDEVO\\Scanner", true);
-			object value = key.GetValue("IdType", idType);
+			object value = key?.GetValue("IdType", idType);
+			key?.Close();
 			if (value is int)
 			{
 				idType = (int)value;
@@ -732,6 +738,7 @@ namespace AlmeVia
 				key.SetValue("StripTrail", symbology.striptrail, RegistryValueKind.DWord);
 				key.SetValue("Suffix", symbology.suffix);
 				key.SetValue("Trail", symbology.trailval, RegistryValueKind.DWord);
+				key.Close();
 			}
 			this.ScannerReset();
 		}
