@@ -38,7 +38,7 @@ namespace AlmeVia
 			// The error has to be read right after the native call, before any other call can
 			// replace the thread's last error.
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
-			if(m_error != 0)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 				return DISPLAY_INVALID;			
 			else 				
 				return flag; 
@@ -63,7 +63,7 @@ namespace AlmeVia
 		{
 			int iretval = TELDEVOShowTaskbar(flag);
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
-			if(m_error != 0)
+			if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 				return DISPLAY_INVALID;			
 			else 				
 				return iretval; 
@@ -81,7 +81,7 @@ namespace AlmeVia
                 {
                         int iretval = TELDEVOSetTouch(mode, perm);
                         m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
-                        if(m_error != 0)
+                        if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
                                 return DISPLAY_INVALID;
                         else
                                 return iretval;
@@ -99,7 +99,7 @@ namespace AlmeVia
                         // argument, and failure is detected only through m_error.
                         TELDEVOGetContrast(ref iretval);
                         m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
-                        if(m_error != 0)
+                        if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
                                 return DISPLAY_INVALID;
                         else
                                 return iretval;
@@ -114,7 +114,7 @@ namespace AlmeVia
                         // whatever the native call returned.
                         TELDEVOSetContrast(val);
                         m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
-                        if(m_error != 0)
+                        if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
                                 return DISPLAY_INVALID;
                         else
                                 return 0;
@@ -134,7 +134,7 @@ namespace AlmeVia
 			Int32 iretval = 0;
                         TELDEVOGetBrightness(ref iretval);
                         m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
-                        if(m_error != 0)
+                        if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
                                 return DISPLAY_INVALID;
                         else
                                 return iretval;
@@ -151,7 +151,7 @@ namespace AlmeVia
                 {
                         TELDEVOSetBrightness(val);
                         m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
-                        if(m_error != 0)
+                        if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
                                 return DISPLAY_INVALID;
                         else
                                 return 0;
@@ -170,7 +170,7 @@ namespace AlmeVia
                         Int32 iretval = 0;
                         TELDEVOGetBacklightOn(ref iretval);
                         m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
-                        if(m_error != 0)
+                        if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
                                 return DISPLAY_INVALID;
                         else
                                 return iretval;
@@ -185,7 +185,7 @@ namespace AlmeVia
                 {
                         TELDEVOSetBacklightOn(val);
                         m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
-                        if(m_error != 0)
+                        if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
                                 return DISPLAY_INVALID;
                         else
                                 return 0;
@@ -201,7 +201,7 @@ namespace AlmeVia
                 {
                         int iretval = TELDEVOIsBacklightOn();
                         m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
-                        if(m_error != 0)
+                        if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
                                 return DISPLAY_INVALID;
                         else
                                 return iretval;
@@ -221,7 +221,7 @@ namespace AlmeVia
                         Int32 iretval = 0;
                         TELDEVOGetDisplayOn(ref iretval);
                         m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
-                        if(m_error != 0)
+                        if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
                                 return DISPLAY_INVALID;
                         else
                                 return iretval;
@@ -237,7 +237,7 @@ namespace AlmeVia
                 {
                         TELDEVOSetDisplayOn(val);
                         m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
-                        if(m_error != 0)
+                        if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
                                 return DISPLAY_INVALID;
                         else
                                 return 0;
@@ -254,7 +254,7 @@ namespace AlmeVia
                 {
                         int iretval = TELDEVOIsDisplayOn();
                         m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
-                        if(m_error != 0)
+                        if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
                                 return DISPLAY_INVALID;
                         else
                                 return iretval;
@@ -271,7 +271,7 @@ namespace AlmeVia
                         // setters, which return 0.
                         TELDEVOSetVibration(val);
                         m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
-                        if(m_error != 0)
+                        if(m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
                                 return DISPLAY_INVALID;
                         else
                                 return 1;
@@ -290,7 +290,7 @@ namespace AlmeVia
         {
             int iretval = TELDEVOSetHX3AlphaMode(val);
             m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
-            if (m_error != 0)
+            if (m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
                 return DISPLAY_INVALID;
             else
                 return iretval;
@@ -307,7 +307,7 @@ namespace AlmeVia
         {
         Int32 iretval = TELDEVOSetHX3AlphaLED(val);
         m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
-        if (m_error != 0)
+        if (m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
             return DISPLAY_INVALID;
         else
             return iretval;

@@ -326,7 +326,7 @@ namespace AlmeVia
 		private int CheckResult(int result)
 		{
 			this.m_error = (TELDEVO_LAST_ERROR)Marshal.GetLastWin32Error();
-			if ((int)this.m_error != 0)
+			if (this.m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
 			{
 				return -1;
 			}
