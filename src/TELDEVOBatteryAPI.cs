@@ -138,10 +138,10 @@ namespace AlmeVia
 
 		public int BatteryLife()
 		{
-			int vmain = 0;
-			TELDEVOBatteryLife(ref vmain);
+			int vlife = 0;
+			TELDEVOBatteryLife(ref vlife);
 			m_error = (TELDEVO_LAST_ERROR) Marshal.GetLastWin32Error();
-			return vmain;
+			return vlife;
 		}
 
 		[DllImport("TELDEVOApi.dll", SetLastError=true)]  
