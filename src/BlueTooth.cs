@@ -129,9 +129,9 @@ namespace AlmeVia
 
 				// The array is pinned only while the native call runs, so its address cannot move
 				// while the library writes through it.
-				fixed (byte * retval = &MacBuff[0])
+				fixed (byte * pMacBuff = &MacBuff[0])
 				{
-					TELDEVOBthGetMac(retval);
+					TELDEVOBthGetMac(pMacBuff);
 				}
 
 				// The error is read before conversion, so a failed call leaves macaddress

@@ -230,9 +230,9 @@ namespace AlmeVia
         public unsafe int GetPrimaryEvents()
         {
             int data;
-            int * retval = &data;
+            int * pData = &data;
 
-            TELDEVOPowerMgrGetPrimaryEvents(retval);
+            TELDEVOPowerMgrGetPrimaryEvents(pData);
 
             m_error = (TELDEVO_LAST_ERROR)Marshal.GetLastWin32Error();
             // A stored value of -1 cannot be told apart from failure by the return value alone, so
@@ -313,9 +313,9 @@ namespace AlmeVia
         public unsafe int GetBacklightPrimaryEvents()
         {
             int data;
-            int * retval = &data;
+            int * pData = &data;
 
-            TELDEVOPowerMgrGetBacklightPrimaryEvents(retval);
+            TELDEVOPowerMgrGetBacklightPrimaryEvents(pData);
 
             m_error = (TELDEVO_LAST_ERROR)Marshal.GetLastWin32Error();
             if (m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
@@ -388,9 +388,9 @@ namespace AlmeVia
         public unsafe int GetDisplayPrimaryEvents()
         {
             int data;
-            int * retval = &data;
+            int * pData = &data;
 
-            TELDEVOPowerMgrGetDisplayPrimaryEvents(retval);
+            TELDEVOPowerMgrGetDisplayPrimaryEvents(pData);
 
             m_error = (TELDEVO_LAST_ERROR)Marshal.GetLastWin32Error();
             if (m_error != TELDEVO_LAST_ERROR.ERROR_NONE)
@@ -468,9 +468,9 @@ namespace AlmeVia
         public unsafe int GetSuspendPrimaryEvents()
         {
             int data;
-            int * retval = &data;
+            int * pData = &data;
 
-            TELDEVOPowerMgrGetSuspendPrimaryEvents(retval);
+            TELDEVOPowerMgrGetSuspendPrimaryEvents(pData);
 
             m_error = (TELDEVO_LAST_ERROR)Marshal.GetLastWin32Error();
             if (m_error != TELDEVO_LAST_ERROR.ERROR_NONE)

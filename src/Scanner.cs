@@ -84,10 +84,10 @@ namespace AlmeVia
 		private static extern int TELDEVOScannerGetStatus();
 
 		[DllImport("TELDEVOApi.dll", SetLastError=true)]
-		private static extern unsafe int TELDEVOScannerGetData(byte* but, int* BufferLen);
+		private static extern unsafe int TELDEVOScannerGetData(byte* buf, int* BufferLen);
 
 		[DllImport("TELDEVOApi.dll", SetLastError=true)]
-		private static extern unsafe int TELDEVOScannerPutData(byte* but, int* buflen);
+		private static extern unsafe int TELDEVOScannerPutData(byte* buf, int* buflen);
 
 		[DllImport("TELDEVOApi.dll", SetLastError=true)]
 		private static extern int TELDEVOScannerPowerOn();
